@@ -1,0 +1,104 @@
+using System;
+
+namespace Torrimex.Navsuite.Applications.Chart.CMap {
+	/// <summary>
+	/// CMapDataXML.
+	/// </summary>
+	internal class CMapDataXML {
+		#region Constructor
+		internal CMapDataXML() {
+		}
+		#endregion
+
+		// This function is defective since it doesn't actually parse the xml string
+		// and simply does a do-all replace.
+		private string Localize(string xml) {
+			return xml.Replace("Name = \"", "NationalName=\"").Replace("ValueDictionary = \"","ValueNationalDictionary=\"");
+		}
+
+		/// <summary>
+		/// Rewrites each GeoAttribute's Value in place as display text in the user's units, so it
+		/// must run after the document is loaded and before it is shown; a value already rewritten
+		/// no longer parses and is left as is.
+		/// </summary>
+		internal void Conversions(System.Xml.XmlDocument doc) {
+            System.Xml.XmlElement root = doc.DocumentElement;
+
+            System.Xml.XPath.XPathNavigator nav = root.CreateNavigator();
+
+            // Height and clearance follow the depth unit choice: metres when depth shows metres,
+            // otherwise always feet.
+            bool meters = Common.UnitConversion.NauticalFormatProvider.Instance.GetUnitInfo("Depth").CurrentDisplayUnit == "Meters";
+
+            // Loop around geo objects
+            System.Xml.XPath.XPathNodeIterator it = nav.Evaluate("//GeoAttribute[AttributeValue/@Value]") as System.Xml.XPath.XPathNodeIterator;
+            if (it != null && it.Count > 0) {
+                while (it.MoveNext()) {
+                    string acronym = it.Current.SelectSingleNode("@Acronym").Value;
+                    System.Xml.XPath.XPathNavigator valueNav = it.Current.SelectSingleNode("AttributeValue/@Value");
+
+					bool localize = true; // Flag to determine whether to localize the value
+					double val;
+                    // Values that do not parse as numbers, and acronyms with no case below, keep
+                    // their raw text.
+                    if (Double.TryParse(valueNav.Value, out val)) {
+						string format = string.Empty;
+						switch (acronym) {
+							case "CURVEL":
+							case "SPELIM":
+								// The raw speed is taken as knots and converted to metres per
+								// second before formatting, e.g. 2 knots becomes about 1.03 m/s.
+								val = Geo.Speed.Knots(val).InMetersPerSecond;
+								format = "{0:ns.Speed.+u[0.0]}";
+								break;
+
+							case "MAXDRA":
+							case "VALSOU":
+							case "DRVAL1":
+							case "DRVAL2":
+								format = "{0:ns.Depth.+u[0.0]}";
+								break;
+
+							case "HEIGHT":
+							case "VERCLR":
+								format = meters ? "{0:ns.Depth.+u[0.0]}" : "{0:ns.Depth.Feet.+u[0.0]}";
+								break;
+
+							case "SECTR1":
+							case "SECTR2":
+							case "ORIENT":
+								format = "{0:ns.Bearing.Var.Pos.+u[000]}";
+								break;
+
+							case "MAXLEN":
+								format = "{0:ns.DistanceSmall.+u[0.0]}";
+								break;
+
+							case "VALNMR":
+								// The raw value is taken as nautical miles and converted to
+								// metres, e.g. 1.5 NM becomes 2778 m.
+								val = Geo.Distance.NM(val).InMeters;
+								format = "{0:ns.DistanceLarge.+u[0]}";
+								break;
+
+							case "SIGPER":
+								format = "{0:0.#} s";
+								// A signal period is always shown in seconds, so it bypasses the
+								// nautical provider.
+								localize = false;
+								break;
+                        }
+
+						if (format != String.Empty) {
+							// A formatting or SetValue failure is swallowed, leaving that
+							// attribute's raw value and moving on to the next.
+							try {
+                                valueNav.SetValue(localize ? String.Format(Common.UnitConversion.NauticalFormatProvider.Instance, format, val) : String.Format(format, val));
+							} catch {}
+						}
+					}
+                }
+            }
+        }
+	}
+}
