@@ -105,7 +105,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                 }
                 if (axGeoCtl2 != null)
                 {
-                    Marshal.FinalReleaseComObject(axGeoCtl2);
+                    if (Marshal.IsComObject(axGeoCtl2))
+                        Marshal.FinalReleaseComObject(axGeoCtl2);
                     axGeoCtl2 = null;
                 }
                 if (axGeoCtl != null)
@@ -157,9 +158,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
 
             try
             {
-                // Base registration runs twice here. The try block swallows any failure, so the
-                // control's events may be left unhooked without notice.
-                base.RegisterEvents();
+                // The try block swallows any failure, so the control's events may be left unhooked
+                // without notice.
                 axGeoCtl.MouseAction += new _ICMapGeoControlEvents_MouseActionEventHandler(axGeoCtl_MouseAction);
                 axGeoCtl.SelfDraw += new _ICMapGeoControlEvents_SelfDrawEventHandler(axGeoCtl_SelfDraw);
                 axGeoCtl.ViewChanged += new _ICMapGeoControlEvents_ViewChangedEventHandler(axGeoCtl_ViewChanged);
@@ -643,7 +643,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                         images.Add(new Bitmap(imgStream));
                         // Each stream is released once it is read. Only the one still held when
                         // the loop ends is released in the finally block.
-                        Marshal.ReleaseComObject(stream);
+                        if (Marshal.IsComObject(stream))
+                            Marshal.ReleaseComObject(stream);
                     }
                     catch (Exception ex)
                     {
@@ -656,19 +657,19 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             }
             finally
             {
-                if (database != null)
+                if (database != null && Marshal.IsComObject(database))
                 {
                     Marshal.ReleaseComObject(database);
                 }
-                if (dbcn != null)
+                if (dbcn != null && Marshal.IsComObject(dbcn))
                 {
                     Marshal.ReleaseComObject(dbcn);
                 }
-                if (storage != null)
+                if (storage != null && Marshal.IsComObject(storage))
                 {
                     Marshal.ReleaseComObject(storage);
                 }
-                if (stream != null)
+                if (stream != null && Marshal.IsComObject(stream))
                 {
                     Marshal.ReleaseComObject(stream);
                 }

@@ -1,10 +1,21 @@
 using System;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Text;
+using CMapSDKInterop.GeoDatabase;
+using CMapSDKInterop.GeoDict2;
 
 namespace Torrimex.Navsuite.Applications.Chart.CMap {
 	/// <summary>
 	/// CMapDataXML.
 	/// </summary>
 	internal class CMapDataXML {
+		/// <summary>
+		/// The attribute code of an object's name (OBJNAM).
+		/// </summary>
+		private const int ObjectNameCode = 116;
+
 		#region Constructor
 		internal CMapDataXML() {
 		}
@@ -14,6 +25,46 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap {
 		// and simply does a do-all replace.
 		private string Localize(string xml) {
 			return xml.Replace("Name = \"", "NationalName=\"").Replace("ValueDictionary = \"","ValueNationalDictionary=\"");
+		}
+
+		/// <summary>
+		/// Describes the chart objects of the records as XML: a GeoObject element an object, holding a
+		/// GeoAttribute element an attribute with its AttributeValue. Quick info lists only each
+		/// object's name; a language other than English gets the national names. With no objects the
+		/// result is an empty string.
+		/// </summary>
+		internal string GenerateXML(GOGUID[] objects, bool quickInfo, CultureInfo language) {
+			StringBuilder xml = new StringBuilder("<GeoObjects>");
+			int count = 0;
+			foreach (GOGUID record in objects) {
+				IGeoDatabase database = (IGeoDatabase)Marshal.GetObjectForIUnknown(record.IUnkGeoDb);
+				Guid id = record.GUID;
+				IGeoObject geoObject = database.GetObjectByGUID(ref id);
+				if (geoObject == null) {
+					continue;
+				}
+				count++;
+				xml.AppendFormat("<GeoObject Acronym=\"{0}\" Name = \"{1}\">", SecurityElement.Escape(geoObject.ClassAcronym),
+					SecurityElement.Escape(GeoDictionary.ClassName(geoObject.ClassAcronym)));
+				for (int i = 0; i < geoObject.AttributeCount; i++) {
+					IGeoAttribute attribute = geoObject.GetAttributeByIndex(i);
+					if (quickInfo && attribute.Code != ObjectNameCode) {
+						continue;
+					}
+					object value;
+					attribute.VariantValue(out value);
+					xml.AppendFormat("<GeoAttribute Acronym=\"{0}\" Name = \"{1}\"><AttributeValue Value=\"{2}\" ValueDictionary = \"{3}\"/></GeoAttribute>",
+						SecurityElement.Escape(attribute.Acronym), SecurityElement.Escape(attribute.Name),
+						SecurityElement.Escape(Convert.ToString(value, CultureInfo.CurrentCulture)),
+						SecurityElement.Escape(GeoDictionary.ValueMeaning(attribute.Acronym, value)));
+				}
+				xml.Append("</GeoObject>");
+			}
+			if (count == 0) {
+				return String.Empty;
+			}
+			xml.Append("</GeoObjects>");
+			return language.TwoLetterISOLanguageName == "en" ? xml.ToString() : Localize(xml.ToString());
 		}
 
 		/// <summary>
