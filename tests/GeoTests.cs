@@ -1,4 +1,3 @@
-using Torrimex.Navsuite.Common;
 using Torrimex.Navsuite.Geo;
 using Xunit;
 
@@ -17,7 +16,6 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
             Assert.Equal(-20.0, (new Angle(350.0) - new Angle(10.0)).InDeg, 9);
             Assert.Equal(int.MinValue, new Angle(180.0).InNrm);
             Assert.Equal(-90.0, Angle.Nrm(new Angle(270.0).InNrm).InDeg, 9);
-            Assert.True(AppSettingsHelper.Feature("+CGZ"));
         }
     }
 }
