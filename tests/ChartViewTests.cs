@@ -171,7 +171,6 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
                 Assert.True(shape.Draws > 0);
                 RadarPicture ppi = (RadarPicture)Field(canvas, typeof(ChartCanvas), "_PPI");
                 Assert.Equal(300, ppi.ImageSize);
-                Assert.Equal(canvas.Resolution, ppi.Resolution);
 
                 canvas.CleanUp();
                 int draws = shape.Draws;

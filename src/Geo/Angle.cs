@@ -66,10 +66,5 @@ namespace Torrimex.Navsuite.Geo
             }
             return new Angle(d);
         }
-
-        public override string ToString()
-        {
-            return _Deg.ToString("0.###") + "°";
-        }
     }
 }

@@ -80,10 +80,5 @@ namespace Torrimex.Navsuite.Geo
         {
             return new GlobePoint(new Angle(_LatDeg - DatumShiftLatDeg), new Angle(_LonDeg - DatumShiftLonDeg));
         }
-
-        public override string ToString()
-        {
-            return string.Format("{0:0.00000} {1:0.00000}", _LatDeg, _LonDeg);
-        }
     }
 }

@@ -17,10 +17,7 @@ namespace Torrimex.Navsuite.PPI
         public void SetSize(Size size, double resolution)
         {
             _Size = size;
-            Resolution = resolution;
         }
-
-        public double Resolution { get; private set; }
 
         /// <summary>
         /// A new image of the view's size with the picture drawn in, each time it is read.
