@@ -51,6 +51,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         private double _LastAzimuth = 0.0;
         private bool _Disposed = false;
         private bool _PPISizeUnknown = true;
+        private bool _EventsRegistered = false;
         private CultureInfo _Language = new CultureInfo("en", false);
 
         public CMapCanvas(string viewName, object implementation)
@@ -155,6 +156,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         public override void RegisterEvents()
         {
             base.RegisterEvents();
+            _EventsRegistered = true;
 
             try
             {
@@ -179,6 +181,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         public override void UnregisterEvents()
         {
             base.UnregisterEvents();
+            _EventsRegistered = false;
 
             axGeoCtl.MouseAction -= new _ICMapGeoControlEvents_MouseActionEventHandler(axGeoCtl_MouseAction);
             axGeoCtl.SelfDraw -= new _ICMapGeoControlEvents_SelfDrawEventHandler(axGeoCtl_SelfDraw);
@@ -296,6 +299,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                     grfxScreen.DrawImage(image, rectang, rect, GraphicsUnit.Pixel);
                     g.Dispose();
                     image.Dispose();
+                    grfxScreen.Dispose();
                 }
             }
         }
@@ -557,9 +561,23 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             get { return GetOcx(); }
             set
             {
-                // Only the old control is removed. The new one is not added to Controls here.
+                // The new control takes the old one's place in Controls, behind the COM interface
+                // and the drawing context, with the event handlers the old one had.
+                bool registered = _EventsRegistered;
+                if (registered)
+                {
+                    UnregisterEvents();
+                }
                 Controls.Remove(axGeoCtl);
                 axGeoCtl = (AxCMapGeoControl)value;
+                axGeoCtl2 = (ICMapGeoControl2)axGeoCtl.GetOcx();
+                _GdiCMap.Dispose();
+                _GdiCMap = new GdiCMap(this, axGeoCtl, null);
+                Controls.Add(axGeoCtl);
+                if (registered)
+                {
+                    RegisterEvents();
+                }
             }
         }
 
@@ -641,16 +659,20 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                         }
                         imgStream.Write(buffer, 0, (int)stat.cbSize);
                         images.Add(new Bitmap(imgStream));
-                        // Each stream is released once it is read. Only the one still held when
-                        // the loop ends is released in the finally block.
-                        if (Marshal.IsComObject(stream))
-                            Marshal.ReleaseComObject(stream);
                     }
                     catch (Exception ex)
                     {
                         string nameString = name;
                         TraceLogFilter.Default.WriteLine(System.Diagnostics.TraceLevel.Info,
                            "Could not load CMap photo \"{0}\" {1}", nameString, ex.ToString());
+                    }
+                    finally
+                    {
+                        // Each stream is released once its photo is read or skipped, so the
+                        // finally block below finds none still held.
+                        if (stream != null && Marshal.IsComObject(stream))
+                            Marshal.ReleaseComObject(stream);
+                        stream = null;
                     }
                 }
                 return images.ToArray();
@@ -695,14 +717,14 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
 
                 try
                 {
-                    // The raw bytes are copied straight into the pinned array, so the buffer
-                    // layout must match GOGUID byte for byte.
+                    // The raw bytes of the whole records are copied straight into the pinned array,
+                    // so the buffer layout must match GOGUID byte for byte.
                     unsafe
                     {
                         fixed (GOGUID* pGoGuidList = goGuidList)
                         {
                             byte* pRawBuffer = (byte*)pGoGuidList;
-                            for (int i = 0; i < rawBuffer.Length; i++)
+                            for (int i = 0; i < objectCount * GOGUIDSize; i++)
                             {
                                 *pRawBuffer++ = rawBuffer[i];
                             }
@@ -723,7 +745,10 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                 xmlDoc.LoadXml(dataString);
                 cmapDataXml.Conversions(xmlDoc);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                TraceLogFilter.Default.WriteLine(TraceLevel.Warning, "FindObjectInfo failed {0}", ex.ToString());
+            }
             return xmlDoc;
         }
 

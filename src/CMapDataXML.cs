@@ -55,7 +55,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap {
 					attribute.VariantValue(out value);
 					xml.AppendFormat("<GeoAttribute Acronym=\"{0}\" Name = \"{1}\"><AttributeValue Value=\"{2}\" ValueDictionary = \"{3}\"/></GeoAttribute>",
 						SecurityElement.Escape(attribute.Acronym), SecurityElement.Escape(attribute.Name),
-						SecurityElement.Escape(Convert.ToString(value, CultureInfo.CurrentCulture)),
+						SecurityElement.Escape(Convert.ToString(value, CultureInfo.InvariantCulture)),
 						SecurityElement.Escape(GeoDictionary.ValueMeaning(attribute.Acronym, value)));
 				}
 				xml.Append("</GeoObject>");
@@ -90,9 +90,9 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap {
 
 					bool localize = true; // Flag to determine whether to localize the value
 					double val;
-                    // Values that do not parse as numbers, and acronyms with no case below, keep
-                    // their raw text.
-                    if (Double.TryParse(valueNav.Value, out val)) {
+                    // Values are written in the invariant culture. Values that do not parse as
+                    // numbers, and acronyms with no case below, keep their raw text.
+                    if (Double.TryParse(valueNav.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out val)) {
 						string format = string.Empty;
 						switch (acronym) {
 							case "CURVEL":

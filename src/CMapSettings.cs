@@ -114,9 +114,9 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         [System.Reflection.Obfuscation(Feature = "renaming")]
         public bool AntiClutter
         {
-            // This reads true whenever the parameter returns any non-null object, including a
-            // stored 0. It does not compare the value.
-            get { return _GeoControl.GetPresentationParam(tagGP_PARAMS.GP_ANTI_CLUTTER) != null; }
+            // The stored value is a bool after a set and 1 from the fixed settings; either reads
+            // back as what it holds.
+            get { return Convert.ToBoolean(_GeoControl.GetPresentationParam(tagGP_PARAMS.GP_ANTI_CLUTTER)); }
             set {
                 // The raw bool is passed here, whereas other bool settings pass 1/0 through
                 // SetBoolParam.
@@ -366,9 +366,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             get
             {
                 object v = _GeoControl.GetPresentationParam(tagGP_PARAMS.GP_ISOLATED_DANGERS_SHALLOW);
-                // This reads true whenever the parameter returns a non-null object, even when it
-                // holds 0, the value written for false.
-                return (v!=null);
+                // The setter writes 1 or 0; a missing value reads as false.
+                return Convert.ToBoolean(v);
             }
 
             set { _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_ISOLATED_DANGERS_SHALLOW, value ? 1 : 0); }

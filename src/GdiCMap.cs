@@ -107,10 +107,12 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap {
 		/// </summary>
 		public void Dispose()
 		{
-			// Only drops references; the geo control, canvas and font are not disposed here.
+			// Disposes the font made here and drops the references; the geo control and canvas
+			// are not disposed here.
 			_Canvas = null;
 			_ChartCanvas = null;
 			_GeoControl = null;
+			_Settings?.Font.Dispose();
 			_Settings = null;
 		}
 

@@ -30,15 +30,13 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
 				{
 					components.Dispose();
 				}
+				// The inspectors are disposed once, on the first call with disposing true.
+				this.axDanger?.Dispose();
+				this.axDanger = null;
+
+				this.axWarning?.Dispose();
+				this.axWarning = null;
 			}
-			// The inspectors are disposed on every call, including finalizer calls with disposing
-			// false, and this assumes both are still set.
-			this.axDanger.Dispose();
-			this.axDanger = null;
-
-			this.axWarning.Dispose();
-			this.axWarning = null;
-
 
 			// The base dispose runs last, after both inspectors are released.
 			base.Dispose( disposing );

@@ -115,18 +115,18 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             _TidalHLW.Tidal_GetCurrentTimeAsLocal(out year, out month, out day, out hours, out zone);
 
             bool nextDay = false;
-            // The tides engine can report an hour past 24 for an event on the following day. For
-            // example, 30.5 becomes 06:30, and one day is added after the DateTime is built. The
-            // hour must be brought below 24 first, or the DateTime constructor throws.
-            if (hours > 24.0) // Special case: the Tides code can return something like 6am on the next day
+            // The tides engine can report an hour of 24 or more for an event on the following day.
+            // For example, 30.5 becomes 06:30, and one day is added after the DateTime is built.
+            // The hour must be brought below 24 first, or the DateTime constructor throws.
+            if (hours >= 24.0) // Special case: the Tides code can return something like 6am on the next day
             {
                 hours -= 24.0;
                 nextDay = true;
             }
             int hour = (int)hours;
-            // Fractional hours become minutes by rounding, so 6.25 gives 06:15. Seconds are always
-            // zero.
-            DateTime dt = new DateTime(year, month, day, hour, Convert.ToInt32(60.0 * (hours - hour)), 0, DateTimeKind.Unspecified);
+            // Fractional hours become minutes by rounding, so 6.25 gives 06:15 and 9.996 gives
+            // 10:00. Seconds are always zero.
+            DateTime dt = new DateTime(year, month, day, hour, 0, 0, DateTimeKind.Unspecified).AddMinutes(Convert.ToInt32(60.0 * (hours - hour)));
             if (nextDay)
             {
                 dt = dt.AddDays(1.0);

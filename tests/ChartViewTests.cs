@@ -1,3 +1,4 @@
+using AxCMGeoCtlLib;
 using System.Drawing;
 using System.Windows.Forms;
 using Torrimex.Navsuite.Geo;
@@ -116,6 +117,14 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
                 Assert.Equal(new Point(250, 110), canvas.GetContext().ToDev(Harbour));
                 // Moving without a button held moves nothing.
                 Mouse(canvas, "Move", 10, 10, MouseButtons.None);
+                Assert.Equal(new Point(250, 110), canvas.GetContext().ToDev(Harbour));
+
+                // A new implementation takes the old one's place and its mouse.
+                canvas.Implementation = new AxCMapGeoControl { Dock = DockStyle.Fill };
+                canvas.SetView(20000, Harbour, new Angle(0));
+                Assert.Same(canvas.Implementation, Control(canvas));
+                Mouse(canvas, "Down", 200, 150);
+                Mouse(canvas, "Up", 250, 110);
                 Assert.Equal(new Point(250, 110), canvas.GetContext().ToDev(Harbour));
                 canvas.CleanUp();
             }

@@ -78,6 +78,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
             form.Close();
             Assert.True(form.IsDisposed);
             Assert.Null(form.GZObjects.axWarning);
+            form.GZObjects.Dispose();
         }
     }
 }

@@ -95,6 +95,20 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
             doc.LoadXml("<GeoObjects><GeoObject>" + Attribute("HEIGHT", "10") + "</GeoObject></GeoObjects>");
             new CMapDataXML().Conversions(doc);
             Assert.Equal("10.0 m", Value(doc, "HEIGHT"));
+
+            // The document's values are invariant whatever the user's culture.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                doc.LoadXml("<GeoObjects><GeoObject>" + Attribute("VALSOU", "18.288") + "</GeoObject></GeoObjects>");
+                new CMapDataXML().Conversions(doc);
+                Assert.Equal("18,3 m", Value(doc, "VALSOU"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         private static string Attribute(string acronym, string value)

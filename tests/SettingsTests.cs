@@ -66,7 +66,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
         }
 
         [Fact]
-        public void InvertedFlagsStoreTheOpposite()
+        public void FlagsReadBackAsSetAndInvertedOnesStoreTheOpposite()
         {
             using (CMapCanvas canvas = Canvas())
             {
@@ -82,6 +82,9 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
                         Assert.Equal(on ? 0 : 1, control.GetPresentationParam(p));
                     }
                     Assert.Equal(on, settings.SafeContour && settings.ShallowSoundings && settings.SafeSoundings && settings.TextGeneric && settings.ShowMapBoundaries);
+                    settings.AntiClutter = settings.ShowIsolatedDangers = !on;
+                    Assert.Equal(!on, settings.AntiClutter);
+                    Assert.Equal(!on, settings.ShowIsolatedDangers);
                 }
 
                 settings.LightSectors = LightSector.Detailed;

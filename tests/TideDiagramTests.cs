@@ -109,6 +109,11 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap.Tests
                 double zone;
                 Assert.Equal(new DateTime(2026, 12, 15, 1, 30, 0), tide.GetStationDateTime(false, out zone));
                 Assert.Equal(-1.0, zone);
+                // Exactly 24 hours, and minutes that round up to the next hour.
+                engine.Tidal_InitCurrentDateTime(2026, 12, 14, 23.0);
+                Assert.Equal(new DateTime(2026, 12, 15), tide.GetStationDateTime(false, out zone));
+                engine.Tidal_InitCurrentDateTime(2026, 12, 14, 8.996);
+                Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), tide.GetStationDateTime(false, out zone));
             }
         }
     }
