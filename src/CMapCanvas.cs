@@ -199,13 +199,11 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             // the canvas uses elsewhere.
             GlobePoint gp = (new GlobePoint(Angle.Nrm(e.nGeoPointFi), Angle.Nrm(e.nGeoPointLa))).Unshifted();
             Point xy = this.GetContext().ToDev(gp);
-            int X = xy.X;
-            int Y = xy.Y;
 
             // The click count is 1 while the left or middle button is held and 0 otherwise;
             // MouseEventArgs carries no real double-click count here.
-            int nbuttons = ((e.nFlags & (MK_LBUTTON | MK_MBUTTON)) == 0) ? 0 : 1;
-            MouseEventArgs args = new MouseEventArgs(MouseButtons, nbuttons, X, Y, 0);
+            int clicks = ((e.nFlags & (MK_LBUTTON | MK_MBUTTON)) == 0) ? 0 : 1;
+            MouseEventArgs args = new MouseEventArgs(MouseButtons, clicks, xy.X, xy.Y, 0);
 
             // Marking the event handled stops the control's own panning and zooming, so the view
             // handler alone reacts to the mouse.
@@ -290,13 +288,13 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                 finally
                 {
                     // Blit the memory bitmap to CMap's hdc
-                    Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
+                    Rectangle srcRect = new Rectangle(0, 0, this.Width, this.Height);
                     // The destination rectangle has a negative height, so DrawImage flips the
                     // buffer vertically while copying; the origin is offset by half the control
                     // size plus or minus 2 pixels to match the device context's coordinate origin.
                     // For a 496x352 control the image lands at (-246, 174) with height -352.
-                    Rectangle rectang = new Rectangle((-this.Width / 2) + 2, (this.Height / 2) - 2, this.Width, -this.Height);
-                    grfxScreen.DrawImage(image, rectang, rect, GraphicsUnit.Pixel);
+                    Rectangle destRect = new Rectangle((-this.Width / 2) + 2, (this.Height / 2) - 2, this.Width, -this.Height);
+                    grfxScreen.DrawImage(image, destRect, srcRect, GraphicsUnit.Pixel);
                     g.Dispose();
                     image.Dispose();
                     grfxScreen.Dispose();
@@ -462,9 +460,9 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         {
             // The return value is the signed turn from the old azimuth to the new one, not the new
             // azimuth.
-            Angle deltaAzi = Azimuth;
+            Angle oldAzimuth = Azimuth;
             Azimuth = newAzimuth;
-            return newAzimuth - deltaAzi;
+            return newAzimuth - oldAzimuth;
         }
 
 
@@ -662,9 +660,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                     }
                     catch (Exception ex)
                     {
-                        string nameString = name;
                         TraceLogFilter.Default.WriteLine(System.Diagnostics.TraceLevel.Info,
-                           "Could not load CMap photo \"{0}\" {1}", nameString, ex.ToString());
+                           "Could not load CMap photo \"{0}\" {1}", name, ex.ToString());
                     }
                     finally
                     {
