@@ -365,9 +365,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
         {
             get
             {
-                object v = _GeoControl.GetPresentationParam(tagGP_PARAMS.GP_ISOLATED_DANGERS_SHALLOW);
                 // The setter writes 1 or 0; a missing value reads as false.
-                return Convert.ToBoolean(v);
+                return Convert.ToBoolean(_GeoControl.GetPresentationParam(tagGP_PARAMS.GP_ISOLATED_DANGERS_SHALLOW));
             }
 
             set { _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_ISOLATED_DANGERS_SHALLOW, value ? 1 : 0); }
@@ -385,8 +384,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             get { return (CMapDepthUnits)_GeoControl.GetPresentationParam(tagGP_PARAMS.GP_DEPTH_UNIT_WORLD); }
             set
             {
-                _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_DEPTH_UNIT_WORLD, (int)(CMapDepthUnits)value);
-                _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_DEPTH_UNIT_USER, (int)(CMapDepthUnits)value);
+                _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_DEPTH_UNIT_WORLD, (int)value);
+                _GeoControl.PutPresentationParam(tagGP_PARAMS.GP_DEPTH_UNIT_USER, (int)value);
             }
         }
 
