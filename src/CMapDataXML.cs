@@ -14,7 +14,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap {
 		/// <summary>
 		/// The attribute code of an object's name (OBJNAM).
 		/// </summary>
-		private const int ObjectNameCode = 116;
+		internal const int ObjectNameCode = 116;
 
 		#region Constructor
 		internal CMapDataXML() {

@@ -207,9 +207,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
 
         public string UtcDateStr()
         {
-            DateTime dt = _CurrentUTC;
             string time = DateTimeStrUtc(_CurrentUTC);
-            return string.Format("{0:ddd} {1} UTC", dt, time);
+            return string.Format("{0:ddd} {1} UTC", _CurrentUTC, time);
         }
 
         private string DateTimeStrLocal(DateTime dt)
@@ -226,7 +225,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             // The text before the first newline holds the UTC offset and is dropped. If there is
             // no newline, IndexOf returns -1 and the whole string is kept.
             string dtOnly = utcDateTime.Substring(utcDateTime.IndexOf('\n') + 1);
-            string utcFormat = ((NauticalFormatProvider.Instance.GetUnitInfo("TimeLocal")).CurrentUnit == "12L") ?
+            string utcFormat = NauticalFormatProvider.Instance.GetUnitInfo("TimeLocal").CurrentUnit == "12L" ?
                 "hh:mm tt" : "HH:mm";
             return dtOnly + string.Format(" {0:" + utcFormat + "}", dt);
         }
@@ -343,7 +342,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                 lblTimeValue1.Text = lblWaterLevelValue1.Text = "_";
                 DateTime dateTimeViewpoint = _CurrentUTC;
 
-                double UTCDouble = (double)dateTimeViewpoint.Hour + (double)dateTimeViewpoint.Minute / 60.0;
+                double utcHours = dateTimeViewpoint.Hour + dateTimeViewpoint.Minute / 60.0;
 
                 // Date time can be set a number of different ways, depending on which bits of information you have
                 // available.
@@ -359,7 +358,7 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                 // Tidal_SetGeoObject then converts it to station time, and
                 // GetStationDateTime(false) reads that value back.
                 _TidalHLW.Tidal_InitCurrentDateTime(dateTimeViewpoint.Year, dateTimeViewpoint.Month, dateTimeViewpoint.Day,
-                                                    UTCDouble);
+                                                    utcHours);
                 axTideDiagram.IsInputTimeGMT = true;
                 _TidalHLW.Tidal_SetInputTimeGMTStatus(1);
 
@@ -412,13 +411,13 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
                     lblWaterLevelValue3.Text = DepthHeightStr(levelLW);
                 }
 
-                IGeoAttribute attr = stationObject.GetAttribute(116);
+                IGeoAttribute attr = stationObject.GetAttribute(CMapDataXML.ObjectNameCode);
                 attr.VariantValue(out object vt);
                 _Name = vt as string;
 
                 // GetTimeOfNextHighLowWater moves the engine time and forces output to GMT. Both
                 // are restored here before the diagram redraws.
-                _TidalHLW.Tidal_InitCurrentDateTime(dateTimeViewpoint.Year, dateTimeViewpoint.Month, dateTimeViewpoint.Day, UTCDouble);
+                _TidalHLW.Tidal_InitCurrentDateTime(dateTimeViewpoint.Year, dateTimeViewpoint.Month, dateTimeViewpoint.Day, utcHours);
                 axTideDiagram.IsOutputTimeGMT = _OutputUtc;
                 // The output mode is applied only after the search, because the search sets output
                 // to GMT itself.
@@ -539,10 +538,9 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             // Failing to get the right time leads to wonky H/L water moving around on the graph because it is too
             // far out.
 
-            double h = (waterLevel.Hours % 24);
-            DateTime dt = new DateTime(waterLevel.Year, waterLevel.Month, waterLevel.Day, (int)h,
+            double h = waterLevel.Hours % 24;
+            return new DateTime(waterLevel.Year, waterLevel.Month, waterLevel.Day, (int)h,
                                         (int)((h - (int)h) * 60), 0, 0, DateTimeKind.Utc);
-            return dt;
         }
 
         private string DepthHeightStr(double val)
