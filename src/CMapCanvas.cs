@@ -380,8 +380,8 @@ namespace Torrimex.Navsuite.Applications.Chart.CMap
             {
                 // The data scale is in map units per metre. Dividing by the map scale gives the
                 // screen resolution that the PPI is sized with.
-                int scale = axGeoCtl.get_Property(tagGC_PROPERTY.GC_DATASCALE);   // map units per metre
-                return (scale / this.MapScale);
+                int dataScale = axGeoCtl.get_Property(tagGC_PROPERTY.GC_DATASCALE);   // map units per metre
+                return (dataScale / this.MapScale);
             }
         }
 
